@@ -1,0 +1,8 @@
+namespace BELTARIA.FilesystemAd.CreatorApp.Enums
+{
+    public enum EnumTierLevel
+    {
+        T1,
+        T2
+    }
+}

@@ -142,104 +142,6 @@ namespace BELTARIA.FilesystemAd.CreatorApp
             return s;
         }
 
-        private async void CreateGroupsInAdButton_Click(object sender, EventArgs e)
-        {
-            // move all UI access to UI thread and perform file/AD heavy work on background
-            int t1Created = 0;
-            int t2Created = 0;
-
-            string? domainName;
-            string? domainName2;
-            DomainItem? domain = null;
-            DomainItem? domain2 = null;
-
-            // read selected domain from combobox on UI thread
-            Invoke(new MethodInvoker(() =>
-            {
-                domain = T1DomainSelectionComboBox.SelectedItem as DomainItem;
-                domain2 = DomainSelectionComboBox.SelectedItem as DomainItem;
-            }));
-
-            if (domain == null || domain2 == null)
-            {
-                MessageBox.Show("Bitte wählen Sie zuerst eine Domäne aus.",
-                    "Keine Domäne ausgewählt",
-                    MessageBoxButtons.OK,
-                    MessageBoxIcon.Warning);
-                return;
-            }
-
-            // extract domain name safely (use property or string)
-            domainName = domain.Domain.Trim();
-            domainName2 = domain2.Domain.Trim();
-            if (string.IsNullOrEmpty(domainName) || string.IsNullOrEmpty(domainName2))
-            {
-                MessageBox.Show("Bitte wählen Sie zuerst eine Domäne aus.",
-                    "Keine Domäne ausgewählt",
-                    MessageBoxButtons.OK,
-                    MessageBoxIcon.Warning);
-                return;
-            }
-
-            string filePath = string.Empty;
-            Invoke(new MethodInvoker(() =>
-            {
-                filePath = FilePathLabel.Text;
-            }));
-
-            if (string.IsNullOrWhiteSpace(filePath))
-            {
-                MessageBox.Show("Bitte wählen Sie zuerst eine Excel-Datei aus.",
-                    "Keine Datei ausgewählt",
-                    MessageBoxButtons.OK,
-                    MessageBoxIcon.Warning);
-                return;
-            }
-
-            try
-            {
-                // move heavy AD/IO work to background thread
-                await Task.Run(() => { LoadGroupsFromFolderStructureAndSetNtfsRightsAsync(t1DomainName: domainName, t2DomainName: domainName2, folderPath: filePath); });
-                await Task.Run(() => GenerateAdGroupsTreeView());
-            }
-            catch (DirectoryServicesCOMException dirEx)
-            {
-                Invoke(new MethodInvoker(() =>
-                {
-                    MessageBox.Show("Active Directory Fehler: " + dirEx.ExtendedErrorMessage,
-                        "Exception",
-                        MessageBoxButtons.OK,
-                        MessageBoxIcon.Error);
-                }));
-            }
-            catch (UnauthorizedAccessException)
-            {
-                Invoke(new MethodInvoker(() =>
-                {
-                    MessageBox.Show("Zugriff auf eine Datei die Verzeichnisstruktur / den gesamtem Netzwerkpfad verweigert",
-                        "Exception",
-                        MessageBoxButtons.OK,
-                        MessageBoxIcon.Error);
-                }));
-            }
-            catch (Exception ex)
-            {
-                Invoke(new MethodInvoker(() =>
-                {
-                    MessageBox.Show("Fehler beim Erstellen der AD-Gruppen: " + ex.Message,
-                        "Exception",
-                        MessageBoxButtons.OK,
-                        MessageBoxIcon.Error);
-                }));
-            }
-            finally
-            {
-                Invoke(new MethodInvoker(() =>
-                {
-                }));
-            }
-        }
-
         // helper: add "DC=domain" components to the OU path
         private string AddDomainToOuPath(string ouPathT1, string domainName)
         {
@@ -395,7 +297,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
 
                 // ouDistinguishedPath normalisieren -> vollständiger DN relativ zur Root
                 string ouDnRelative = ouDistinguishedPath.Trim();
-                if (!ouDnRelative.Contains("DC=", StringComparison.OrdinalIgnoreCase))
+                if (ouDnRelative.IndexOf("DC=", StringComparison.OrdinalIgnoreCase) < 0)
                 {
                     ouDnRelative = ouDnRelative + "," + rootDn;
                 }

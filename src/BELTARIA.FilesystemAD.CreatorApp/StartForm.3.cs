@@ -36,8 +36,8 @@ public partial class StartForm : Form
 		var domain2 = T2DomainSelectionComboBox.SelectedItem as DomainItem;
 		var filePath = ExcelFileTextBox.Text;
 
-		var domainName = domain?.Name ?? string.Empty;
-		var domainName2 = domain2?.Name ?? string.Empty;
+		var domainName = domain?.Domain ?? string.Empty;
+		var domainName2 = domain2?.Domain ?? string.Empty;
 
 		// Hintergrund-Thread für die Arbeit
 		_ = Task.Run(() =>
@@ -149,8 +149,8 @@ public partial class StartForm : Form
 								}
 							}
 							var folderName = row.Cell(mainColumns[FolderColumn]).GetString().Trim();
-							var groupNamesT1 = row.Cell(mainColumns[GroupNamesT1Column]).GetString().Trim().Split("\n");
-							var groupNamesT2 = row.Cell(mainColumns[GroupNamesT2Column]).GetString().Trim().Split("\n");
+							var groupNamesT1 = row.Cell(mainColumns[GroupNamesT1Column]).GetString().Trim().Split('\n');
+							var groupNamesT2 = row.Cell(mainColumns[GroupNamesT2Column]).GetString().Trim().Split('\n');
 							var description = row.Cell(mainColumns[DescriptionColumn]).GetString().Trim();
 							var comment = row.Cell(mainColumns[CommentColumn]).GetString().Trim();
 

@@ -168,7 +168,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                             MessageBox.Show("Kein Pattern gefunden!", "Patternfehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;
                         }
-                        if (!pattern.StartsWith('<') || !pattern.EndsWith('>'))
+                        if (!pattern.StartsWith("<") || !pattern.EndsWith(">"))
                         {
                             MessageBox.Show("Pattern ist ungültig!", "Patternfehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             return;

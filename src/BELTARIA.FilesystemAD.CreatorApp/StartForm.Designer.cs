@@ -563,7 +563,7 @@ public partial class StartForm : Form {
         CreateGroupsInAdButton.TabIndex = 5;
         CreateGroupsInAdButton.Text = "Gruppen im AD anlegen";
         CreateGroupsInAdButton.UseVisualStyleBackColor = true;
-        CreateGroupsInAdButton.Click += new System.EventHandler(CreateGroupsInAdButton_Click);
+        CreateGroupsInAdButton.Click += new System.EventHandler(CreateaADGroupsButton_Click);
         // 
         // SetNtfsRightsButton
         // 

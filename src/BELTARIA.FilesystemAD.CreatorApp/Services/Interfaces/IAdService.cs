@@ -1,0 +1,4 @@
+namespace BELTARIA.FilesystemAd.CreatorApp.Services.Interfaces;
+public interface IAdService
+{
+}

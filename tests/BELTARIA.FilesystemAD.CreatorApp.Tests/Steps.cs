@@ -107,6 +107,52 @@ internal static class Steps
         return file;
     }
 
+    /// <summary>"Neue Domäne hinzufügen", both fields, leaving the domain name field, and "Speichern" if enabled.</summary>
+    public static bool AddDomain(this Ui ui, string caption, string domain)
+    {
+        ui.Click("NewDomainButton");
+        ui.Get<TextBox>("DomainCaptionTextBox").Text = caption;
+        var domainName = ui.Get<TextBox>("NewDomainTextBox");
+        domainName.Focus();
+        domainName.Text = domain;
+        ui.Get<TextBox>("DomainCaptionTextBox").Focus();
+        ui.DoEvents();
+        var save = ui.Get<Button>("SaveDomainButton");
+        if (save.Enabled)
+        {
+            ui.Click("SaveDomainButton");
+        }
+        return save.Enabled;
+    }
+
+    /// <summary>The domains t1.test and t2.test in the stand-in's store and in the program, chosen on "Startseite".</summary>
+    public static void ChooseDomains(this Ui ui, bool t1InStore = true)
+    {
+        Directory.CreateDirectory(Environment.GetEnvironmentVariable("AD_STANDIN_DIR"));
+        foreach (var (domain, sid) in new[] { ("t1.test", "S-1-5-21-1000-1000-1"), ("t2.test", "S-1-5-21-2000-2000-2") })
+        {
+            if (domain != "t1.test" || t1InStore)
+            {
+                File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("AD_STANDIN_DIR"), domain + ".json"), "{\"Sid\":\"" + sid + "\"}");
+            }
+        }
+        ui.AddDomain("T1 Test", "t1.test");
+        ui.AddDomain("T2 Test", "t2.test");
+        ui.ShowTabOf(ui.Get<Button>("CreateGroupsInAdButton"));
+        ui.Get<ComboBox>("T1DomainSelectionComboBox").SelectedIndex = 0;
+        ui.Get<ComboBox>("T2DomainSelectionComboBox").SelectedIndex = 1;
+        ui.DoEvents();
+    }
+
+    /// <summary>Clicks a button whose step runs in the background and waits for its closing message.</summary>
+    public static void RunUntil(this Ui ui, string buttonName, string message, int seconds = 120)
+    {
+        var count = ui.Messages.Count(m => m.Contains(message));
+        ui.Click(buttonName);
+        ui.WaitFor(() => ui.Messages.Count(m => m.Contains(message)) > count, seconds);
+        ui.DoEvents();
+    }
+
     public static TreeNode[] AllNodes(this TreeView tree) => tree.Nodes.Cast<TreeNode>().SelectMany(Flatten).ToArray();
 
     private static IEnumerable<TreeNode> Flatten(TreeNode node) => new[] { node }.Concat(node.Nodes.Cast<TreeNode>().SelectMany(Flatten));

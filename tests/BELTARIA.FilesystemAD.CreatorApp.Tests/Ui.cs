@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Configuration;
 using System.Reflection;
 using BELTARIA.FilesystemAd.CreatorApp;
@@ -8,7 +9,7 @@ using Xunit;
 namespace BELTARIA.FilesystemAd.CreatorApp.Tests;
 
 /// <summary>
-/// Runs a test on its own UI thread with a fresh stand-in store, against a <see cref="StartForm"/> made and
+/// Runs a test on the UI thread with a fresh stand-in store, against a <see cref="StartForm"/> made and
 /// shown as <c>Program</c> does it. HOME points at a fresh folder; Mono reads it once per process, so each
 /// test empties the settings folder there and the settings start from their defaults.
 /// Modal dialogs are answered by <see cref="Answer"/>; every MessageBox text lands in <see cref="Messages"/>.
@@ -27,12 +28,10 @@ internal sealed class Ui
     {
         var ui = new Ui();
         Exception failure = null;
-        var thread = new Thread(() =>
+        using var done = new ManualResetEventSlim();
+        Work.Value.Add(() =>
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            using var timer = new System.Windows.Forms.Timer { Interval = 50 };
-            timer.Tick += (_, _) => ui.AnswerDialogs();
-            timer.Start();
+            current = ui;
             try
             {
                 ui.Restart();
@@ -40,7 +39,7 @@ internal sealed class Ui
             }
             catch (Exception ex)
             {
-                failure = ex;
+                failure = new Exception(ex.Message + "\nLog:\n" + string.Join("\n", ui.Log.Skip(Math.Max(0, ui.Log.Length - 20))), ex);
             }
             finally
             {
@@ -50,17 +49,38 @@ internal sealed class Ui
                 {
                     form.Dispose();
                 }
+                done.Set();
             }
         });
-        thread.SetApartmentState(ApartmentState.STA);
-        thread.Start();
-        thread.Join();
+        done.Wait();
         try { Directory.Delete(ui.Folder, true); } catch (IOException) { }
         if (failure != null)
         {
             throw new Exception(failure.Message + "\nMeldungen:\n" + string.Join("\n", ui.Messages), failure);
         }
     }
+
+    private static Ui current;
+
+    // one UI thread for all tests: Mono's WindowsFormsSynchronizationContext stays bound to the first one
+    private static readonly Lazy<BlockingCollection<Action>> Work = new(() =>
+    {
+        var work = new BlockingCollection<Action>();
+        var thread = new Thread(() =>
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (_, _) => current?.AnswerDialogs();
+            timer.Start();
+            foreach (var action in work.GetConsumingEnumerable())
+            {
+                action();
+            }
+        }) { IsBackground = true };
+        thread.SetApartmentState(ApartmentState.STA);
+        thread.Start();
+        return work;
+    });
 
     private static readonly string Home = Path.Combine(Path.GetTempPath(), "fsg-home-" + Guid.NewGuid().ToString("N"));
 

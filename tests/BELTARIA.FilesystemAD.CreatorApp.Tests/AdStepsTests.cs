@@ -1,0 +1,86 @@
+using System.DirectoryServices;
+using System.DirectoryServices.AccountManagement;
+using Xunit;
+
+namespace BELTARIA.FilesystemAd.CreatorApp.Tests;
+
+public class AdStepsTests
+{
+    [Fact]
+    public void CreateGroupsMakesTheOusAndGroupsOnceOnly()
+    {
+        Ui.Run(ui =>
+        {
+            ui.GenerateNames();
+            ui.ChooseDomains();
+            ui.RunUntil("CreateGroupsInAdButton", "erstellt.");
+            Assert.True(ui.Saw("5 T1-Gruppen und 5 T2-Gruppen erstellt."), string.Join("\n", ui.Messages));
+
+            using var ou = new DirectoryEntry("LDAP://OU=Gruppen,OU=Fileservice,DC=t1,DC=test");
+            Assert.Equal("Gruppen", ou.Properties["description"].Value);
+            using var t1 = new PrincipalContext(ContextType.Domain, "t1.test");
+            using var t2 = new PrincipalContext(ContextType.Domain, "t2.test");
+            var group = GroupPrincipal.FindByIdentity(t1, IdentityType.SamAccountName, "XYZ-LS-T1-FS-HH-ARC-R");
+            Assert.Equal("OU=Gruppen,OU=Fileservice,DC=t1,DC=test", group.Context.Container);
+            Assert.StartsWith("S-1-5-21-1000-1000-1-", group.Sid.Value);
+            using var entry = new DirectoryEntry("LDAP://CN=XYZ-LS-T1-FS-HH-ARC-R,OU=Gruppen,OU=Fileservice,DC=t1,DC=test");
+            Assert.Equal($"DFS-Namespace Pfad => Lese- und Ausführungsberechtigung auf Ordner [{Path.Combine(ui.Root(), "Projekte", "Archiv")}] inkl. der Unterordner", entry.Properties["description"].Value);
+            Assert.Equal("Ordner ARC - Hinweis ARC", entry.Properties["info"].Value);
+            Assert.Equal(unchecked((int)0x80000004).ToString(), entry.Properties["groupType"].Value);
+            var t2Group = GroupPrincipal.FindByIdentity(t2, IdentityType.SamAccountName, "XYZ-GS-T2-FS-HH-ARC-R");
+            Assert.Equal("OU=Fileservice,DC=t2,DC=test", t2Group.Context.Container);
+            using var t2Entry = new DirectoryEntry("LDAP://CN=XYZ-GS-T2-FS-HH-ARC-R,OU=Fileservice,DC=t2,DC=test");
+            Assert.StartsWith("t1.test\\XYZ-LS-T1-FS-HH-ARC-R", (string)t2Entry.Properties["info"].Value);
+            Assert.Equal(unchecked((int)0x80000002).ToString(), t2Entry.Properties["groupType"].Value);
+
+            ui.RunUntil("CreateGroupsInAdButton", "erstellt.");
+            Assert.True(ui.Saw("0 T1-Gruppen und 0 T2-Gruppen erstellt."));
+            Assert.Contains(ui.Log, line => line.Contains("Gruppe: XYZ-GS-T2-FS-HH-ARC-R existiert bereits. Container: OU=Fileservice,DC=t2,DC=test"));
+        });
+    }
+
+    [Fact]
+    public void OuThatCannotBeMadeIsReportedAndTheCurrentLogIsExported()
+    {
+        Ui.Run(ui =>
+        {
+            ui.GenerateNames();
+            ui.ChooseDomains(t1InStore: false);
+            ui.Click("CreateGroupsInAdButton");
+            ui.WaitFor(() => ui.Get<Button>("CreateGroupsInAdButton").Enabled && ui.Saw("Zeile 3 - Fehler beim Sicherstellen der OU T1"));
+            Assert.False(ui.Saw("erstellt."));
+
+            var file = Path.Combine(ui.Folder, "log.csv");
+            ui.NextFile = file;
+            ui.Click("logExportButton");
+            ui.NextFile = null;
+            var rows = File.ReadAllLines(file);
+            Assert.Equal("Status;Zeitpunkt;Meldung", rows[0]);
+            Assert.Matches(@"^Info;\S+ \S+;Erstellung der Gruppen gestartet\. Bitte warten\.\.\.$", rows[1]);
+            Assert.Equal(ui.Get<ListView>("CurrentLogListView").Items.Count + 1, rows.Length);
+        });
+    }
+
+    [Fact]
+    public void MembershipsNestT2AndChildFolderGroupsOnceOnly()
+    {
+        Ui.Run(ui =>
+        {
+            ui.GenerateNames(nested: false);
+            ui.ChooseDomains();
+            ui.RunUntil("CreateGroupsInAdButton", "erstellt.");
+            ui.RunUntil("SetParentChildButton", "Gruppen-Mitgliedschaften erstellt.");
+            Assert.True(ui.Saw("6 Gruppen-Mitgliedschaften erstellt."), string.Join("\n", ui.Messages));
+
+            using var t1 = new PrincipalContext(ContextType.Domain, "t1.test");
+            Assert.Equal(new[] { "ABC-GS-T2-FS-BER-DAT-V", "XYZ-LS-T1-FS-HH-PRJ-V", "XYZ-LS-T1-FS-HH-PRJ-W" },
+                GroupPrincipal.FindByIdentity(t1, IdentityType.SamAccountName, "ABC-LS-T1-FS-BER-DAT-V").Members.Select(m => m.SamAccountName));
+            Assert.Equal(new[] { "XYZ-GS-T2-FS-HH-PRJ-W" },
+                GroupPrincipal.FindByIdentity(t1, IdentityType.SamAccountName, "XYZ-LS-T1-FS-HH-PRJ-W").Members.Select(m => m.SamAccountName));
+
+            ui.RunUntil("SetParentChildButton", "Gruppen-Mitgliedschaften erstellt.");
+            Assert.True(ui.Saw("0 Gruppen-Mitgliedschaften erstellt."));
+            Assert.Contains(ui.Log, line => line.Contains("Gruppe XYZ-LS-T1-FS-HH-PRJ-V ist bereits Mitglied in ABC-LS-T1-FS-BER-DAT-V!"));
+        });
+    }
+}

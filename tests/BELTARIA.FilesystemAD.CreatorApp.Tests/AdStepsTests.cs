@@ -83,4 +83,30 @@ public class AdStepsTests
             Assert.Contains(ui.Log, line => line.Contains("Gruppe XYZ-LS-T1-FS-HH-PRJ-V ist bereits Mitglied in ABC-LS-T1-FS-BER-DAT-V!"));
         });
     }
+
+    [Fact]
+    public void NtfsRightsSkipUncheckedAndMissingGroupsAndReachTheAclWrite()
+    {
+        Ui.Run(ui =>
+        {
+            ui.GenerateNames(nested: false, change: workbook => workbook.Worksheet("FS-Berechtigung").Cell(2, 4).Value = "TRF,LRD, XX");
+            ui.ChooseDomains();
+            ui.RunUntil("CreateGroupsInAdButton", "erstellt.");
+            ui.Get<TreeView>("AdGroupTreeView").AllNodes().Single(n => n.Text == "ABC-LS-T1-FS-BER-DAT-V").Checked = false;
+            var store = Path.Combine(Environment.GetEnvironmentVariable("AD_STANDIN_DIR"), "t1.test.json");
+            var domain = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(store));
+            var entries = domain["Entries"].AsArray();
+            entries.Remove(entries.Single(e => e["Dn"].GetValue<string>().StartsWith("CN=ABC-LS-T1-FS-BER-DAT-R,")));
+            File.WriteAllText(store, domain.ToJsonString());
+
+            ui.RunUntil("SetNtfsRightsButton", "NTFS-Gruppe zu den Ordnern");
+            Assert.Contains(ui.Log, line => line.Contains("Überspringe Gruppe [ABC-LS-T1-FS-BER-DAT-V] - nicht aktiviert/markiert."));
+            Assert.Contains(ui.Log, line => line.Contains("[Fehler] Konnte SID für Gruppe t1.test\\ABC-LS-T1-FS-BER-DAT-R nicht ermitteln."));
+            Assert.Contains(ui.Log, line => line.Contains("Gefundene Gruppe: t1.test\\XYZ-LS-T1-FS-HH-PRJ-V, SID: S-1-5-21-1000-1000-1-"));
+            Assert.Contains(ui.Log, line => line.Contains("Unbekanntes Rechte-Kürzel [XX] für Gruppe [t1.test\\XYZ-LS-T1-FS-HH-PRJ-V]"));
+            Assert.Contains(ui.Log, line => line.Contains($"Rechte [{System.Security.AccessControl.FileSystemRights.ListDirectory | System.Security.AccessControl.FileSystemRights.ExecuteFile}] für [t1.test\\XYZ-LS-T1-FS-HH-PRJ-V] auf [{Path.Combine(ui.Root(), "Projekte")}]: nur dieser Ordner"));
+            Assert.True(ui.Saw("Fehler beim Hinzufügen der NTFS-Gruppe zu den Ordnern: "), string.Join("\n", ui.Messages));
+            Assert.DoesNotContain(ui.Log, line => line.Contains("gesetzt."));
+        });
+    }
 }

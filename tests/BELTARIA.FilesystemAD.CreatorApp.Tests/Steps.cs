@@ -98,9 +98,9 @@ internal static class Steps
     }
 
     /// <summary>The Excel steps up to "AD-Gruppennamen generieren".</summary>
-    public static string GenerateNames(this Ui ui, bool nested = true)
+    public static string GenerateNames(this Ui ui, bool nested = true, Action<XLWorkbook> change = null)
     {
-        var file = ui.Workbook(nested);
+        var file = ui.Workbook(nested, change);
         ui.ChooseExcelFile(file);
         ui.CreateDirectories(DialogResult.OK);
         ui.Click("GenerateAdGroupNamesButton");

@@ -38,6 +38,11 @@ public class ExcelStepsTests
             Assert.True(ui.Get<Button>("CreateDirectoriesButton").Enabled);
             Assert.Equal(new[] { "Berechtigungen", "Gruppenmuster", "MATRIX", "Behörde", "Standort", "FS-Berechtigung" },
                 ui.Get<ComboBox>("ExcelSheetsComboBox").Items.Cast<string>());
+
+            ui.Get<TextBox>("ExcelFileTextBox").Text = file + ".fehlt";
+            Assert.False(ui.Get<Button>("CreateDirectoriesButton").Enabled);
+            ui.Get<TextBox>("ExcelFileTextBox").Text = file;
+            Assert.True(ui.Get<Button>("CreateDirectoriesButton").Enabled);
         });
     }
 
@@ -58,12 +63,18 @@ public class ExcelStepsTests
             Assert.Equal("OU=Hamburg", grid.Rows[2].Cells[2].Value);
 
             grid.Rows[2].Cells[1].Value = "HAM";
+            grid.Rows[2].Cells[0].Value = "03";
+            sheets.SelectedItem = "Berechtigungen";
             ui.DoEvents();
+            grid.Rows[3].Cells[2].Value = "5";
+            Assert.True(ui.Get<Button>("SaveExcelDataButton").Enabled);
             ui.Click("SaveExcelDataButton");
             Assert.False(ui.Get<Button>("SaveExcelDataButton").Enabled);
             using (var saved = new XLWorkbook(file))
             {
                 Assert.Equal("HAM", saved.Worksheet("Standort").Cell(3, 2).GetString());
+                Assert.Equal("03", saved.Worksheet("Standort").Cell(3, 1).GetText());
+                Assert.Equal(5, saved.Worksheet("Berechtigungen").Cell(4, 3).GetDouble());
             }
 
             grid.Rows[1].Cells[1].Value = "B";

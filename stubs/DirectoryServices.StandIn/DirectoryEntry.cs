@@ -88,7 +88,6 @@ namespace System.DirectoryServices
                 {
                     entry.Properties[value.Key] = value.Value;
                 }
-                return entry;
             });
             _isNew = false;
             _properties = null;
@@ -115,12 +114,13 @@ namespace System.DirectoryServices
 
             public DirectoryEntry Find(string name, string schemaClassName)
             {
-                var entry = DirectoryStore.Find(DirectoryStore.Load(_parent._domain), ChildDn(name));
+                var dn = ChildDn(name);
+                var entry = DirectoryStore.Find(DirectoryStore.Load(_parent._domain), dn);
                 if (entry == null || !string.Equals(entry.Class, schemaClassName, StringComparison.OrdinalIgnoreCase))
                 {
-                    throw NoSuchObject(ChildDn(name));
+                    throw NoSuchObject(dn);
                 }
-                return new DirectoryEntry(_parent._domain, ChildDn(name), schemaClassName, false);
+                return new DirectoryEntry(_parent._domain, dn, schemaClassName, false);
             }
         }
     }

@@ -68,14 +68,13 @@ namespace System.DirectoryServices
         }
 
         /// <summary>Liest die Domäne, lässt <paramref name="change"/> sie ändern und schreibt sie zurück.</summary>
-        internal static T Update<T>(string domain, Func<DomainData, T> change)
+        internal static void Update(string domain, Action<DomainData> change)
         {
             lock (Sync)
             {
                 var data = Load(domain);
-                var result = change(data);
+                change(data);
                 File.WriteAllText(FileOf(domain), JsonSerializer.Serialize(data));
-                return result;
             }
         }
 

@@ -92,12 +92,7 @@ namespace System.DirectoryServices.AccountManagement
 
         public void Save()
         {
-            DirectoryStore.Update(Domain, data =>
-            {
-                var entry = DirectoryStore.Find(data, Entry.Dn);
-                entry.Members = Members.Sids.ToList();
-                return entry;
-            });
+            DirectoryStore.Update(Domain, data => DirectoryStore.Find(data, Entry.Dn).Members = Members.Sids.ToList());
         }
     }
 

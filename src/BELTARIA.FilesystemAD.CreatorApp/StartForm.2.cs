@@ -233,7 +233,8 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                     if (childGroup == null)
                     {
                         Thread.Sleep(5000);
-                        childGroup = GroupPrincipal.FindByIdentity(context, IdentityType.SamAccountName, childGroupName);
+                        childGroup = GroupPrincipal.FindByIdentity(context2, IdentityType.SamAccountName, childGroupName)
+                            ?? GroupPrincipal.FindByIdentity(context, IdentityType.SamAccountName, childGroupName);
                         counter++;
                         if (counter == 10 && childGroup == null)
                         {

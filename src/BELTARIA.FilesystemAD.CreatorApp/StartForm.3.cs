@@ -155,7 +155,7 @@ public partial class StartForm : Form
 							var comment = row.Cell(mainColumns[CommentColumn]).GetString().Trim();
 
 							// Replace local path with network path if needed
-							if (!_isLocalPathSelected)
+							if (!_isLocalPathSelected && !string.IsNullOrEmpty(_rootPath))
 							{
 								folderName = folderName.Replace(_rootPath, _rootFolder);
 							}

@@ -155,10 +155,10 @@ namespace BELTARIA.FilesystemAd.CreatorApp
             var dnTooLong = new List<(string groupName, string dnPath, int dnLength, int lineNumber, string groupType)>();
             int maxLengthSam = Properties.Settings.Default.MaxGroupNameLength;
             int maxLengthDn = Properties.Settings.Default.MaxDistinguishedNameLength;
-            using (var workbook = new ClosedXML.Excel.XLWorkbook(fileToOpen))
             {
                 try
                 {
+                    using var workbook = new ClosedXML.Excel.XLWorkbook(fileToOpen);
                     var worksheetPattern = workbook.Worksheets.Worksheet("Gruppenmuster");
                     if (worksheetPattern != null)
                     {
@@ -230,7 +230,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                                 validRightKusrz[namekurz] = kurz;
                             }
                             var rightsSplit = worksheetFsPermission.Cell(r, 4).GetString().Trim().Split(',').ToList();
-                            _rights.Add(kurz, rightsSplit);
+                            _rights[kurz] = rightsSplit;
 
                         }
 
@@ -261,7 +261,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
 
                             string adGrouppath = worksheetData.Cell(rowData, colFolder).GetString().Trim();
 
-                            if (!_isLocalPathSelected)
+                            if (!_isLocalPathSelected && !string.IsNullOrEmpty(_rootPath))
                             {
                                 adGrouppath = adGrouppath.Replace(_rootPath, _rootFolder);
                             }
@@ -449,26 +449,29 @@ namespace BELTARIA.FilesystemAd.CreatorApp
 
                             worksheetData.Cell(rowData, colCreatedGroupName).Value = string.Join(Environment.NewLine, generatedNames);
 
-                            foreach (var generatedName in generatedNames)
+                            if (!string.IsNullOrEmpty(authorityT2))
                             {
-                                worksheetMatrix.Cell(counter++, 1).Value = generatedName.Replace($"{authorityT1}-{kurzTyp}-T1-", $"{authorityT2}-{kurzT2Typ}-T2-");
+                                foreach (var generatedName in generatedNames)
+                                {
+                                    worksheetMatrix.Cell(counter++, 1).Value = generatedName.Replace($"{authorityT1}-{kurzTyp}-T1-", $"{authorityT2}-{kurzT2Typ}-T2-");
+                                }
                             }
 
                             string resultingT2Name = String.Join(Environment.NewLine, generatedNames);
 
                             resultingT2Name = resultingT2Name.Replace($"{authorityT1}-{kurzTyp}-T1-", $"{authorityT2}-{kurzT2Typ}-T2-");
 
-                            worksheetData.Cell(rowData, colT2CreatedGroupName).Value = resultingT2Name;
+                            worksheetData.Cell(rowData, colT2CreatedGroupName).Value = string.IsNullOrEmpty(authorityT2) ? "" : resultingT2Name;
 
                             if (generatedNames.Count > 0)
                             {
-                                createdGroupsCount = createdGroupsCount + generatedNames.Count;
+                                createdGroupsCount = createdGroupsCount + generatedNames.Count * (string.IsNullOrEmpty(authorityT2) ? 1 : 2);
                             }
                         }
 
                         workbook.Save();
 
-                        CreateLogInfo($"Fertig. Erzeugte/aktualisierte T1 und T2-Gruppennamen: {createdGroupsCount * 2}");
+                        CreateLogInfo($"Fertig. Erzeugte/aktualisierte T1 und T2-Gruppennamen: {createdGroupsCount}");
 
 
                         // Validierungsfehler anzeigen
@@ -517,7 +520,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                         }
                         else
                         {
-                            MessageBox.Show($"Fertig. Erzeugte/aktualisierte T1 und T2-Gruppennamen: {createdGroupsCount * 2}", "Gruppennamen erzeugt", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show($"Fertig. Erzeugte/aktualisierte T1 und T2-Gruppennamen: {createdGroupsCount}", "Gruppennamen erzeugt", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
 
                         FillAdGroupTreeView();

@@ -498,7 +498,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                         {
                             try
                             {
-                                path2 = path2.Replace(firstRowOldPath, _rootFolder);
+                                path2 = string.IsNullOrEmpty(firstRowOldPath) ? path2 : path2.Replace(firstRowOldPath, _rootFolder);
                                 _folders.Add(path2.ToLower());
 
                                 if (!System.IO.Directory.Exists(path2) && dr == DialogResult.OK)

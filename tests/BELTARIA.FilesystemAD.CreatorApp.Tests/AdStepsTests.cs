@@ -69,7 +69,20 @@ public class AdStepsTests
             ui.GenerateNames(nested: false);
             ui.ChooseDomains();
             ui.RunUntil("CreateGroupsInAdButton", "erstellt.");
-            ui.RunUntil("SetParentChildButton", "Gruppen-Mitgliedschaften erstellt.");
+
+            // the T2 domain shows a new group only after the first lookup
+            var store = Path.Combine(Environment.GetEnvironmentVariable("AD_STANDIN_DIR"), "t2.test.json");
+            var created = File.ReadAllText(store);
+            var domain = System.Text.Json.Nodes.JsonNode.Parse(created);
+            var entries = domain["Entries"].AsArray();
+            entries.Remove(entries.Single(e => e["Dn"].GetValue<string>().StartsWith("CN=XYZ-GS-T2-FS-HH-PRJ-W,")));
+            File.WriteAllText(store, domain.ToJsonString());
+            ui.Click("SetParentChildButton");
+            ui.WaitFor(() => ui.Log.Any(line => line.Contains("XYZ-GS-T2-FS-HH-PRJ-W als Mitglied in")));
+            var later = DateTime.Now.AddSeconds(2);
+            ui.WaitFor(() => DateTime.Now > later);
+            File.WriteAllText(store, created);
+            ui.WaitFor(() => ui.Saw("Gruppen-Mitgliedschaften erstellt."), 120);
             Assert.True(ui.Saw("6 Gruppen-Mitgliedschaften erstellt."), string.Join("\n", ui.Messages));
 
             using var t1 = new PrincipalContext(ContextType.Domain, "t1.test");

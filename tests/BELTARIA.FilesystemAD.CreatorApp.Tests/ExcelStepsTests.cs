@@ -101,6 +101,21 @@ public class ExcelStepsTests
             ui.ChooseExcelFile(file);
             ui.CreateDirectories(DialogResult.OK);
             Assert.True(ui.Saw("! kein neues Verzeichnis angelegt !\n* 3 Verzeichnisse waren bereits vorhanden"));
+
+            // the share with an empty folder in the first row: the rows' paths stay as they are
+            var directory = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = ui.Folder;
+                Directory.CreateDirectory(@"\\fs01\daten");
+                ui.ChooseExcelFile(ui.Workbook(change: workbook => workbook.Worksheet("Berechtigungen").Cell(3, 5).Value = ""));
+                ui.CreateDirectories(DialogResult.OK, local: false);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+            }
+            Assert.True(ui.Saw("Es wurden 2 Zeilen verarbeitet.\nDavon:\n! kein neues Verzeichnis angelegt !\n* 2 Verzeichnisse waren bereits vorhanden"));
         });
     }
 
@@ -116,6 +131,16 @@ public class ExcelStepsTests
             Assert.False(Directory.Exists(Path.Combine(ui.Root(), "Projekte", "Archiv")));
             Assert.Equal(new[] { "Daten", "Projekte" }, ui.Get<TreeView>("AdGroupTreeView").AllNodes().Select(n => n.Text));
             Assert.True(ui.Get<Button>("GenerateAdGroupNamesButton").Enabled);
+
+            // a failed run, a locked workbook and a run again
+            ui.Click("GenerateAdGroupNamesButton");
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                ui.Click("GenerateAdGroupNamesButton");
+            }
+            Assert.True(ui.Saw("Exception System.IO.IOException"));
+            ui.Click("GenerateAdGroupNamesButton");
+            Assert.Equal(2, ui.Messages.Count(m => m.Contains(Path.Combine(ui.Root(), "Projekte", "Archiv") + " im Tree nicht gefunden!")));
 
             ui.ChooseExcelFile(file);
             var messages = ui.Messages.Count;
@@ -135,16 +160,23 @@ public class ExcelStepsTests
     {
         Ui.Run(ui =>
         {
-            var file = ui.GenerateNames();
+            var file = ui.GenerateNames(change: workbook => workbook.Worksheet("Berechtigungen").Cell(5, 18).Value = "");
             using (var saved = new XLWorkbook(file))
             {
                 var sheet = saved.Worksheet("Berechtigungen");
+                Assert.Equal("", sheet.Cell(5, 16).GetString());
+                Assert.Equal(new[]
+                    {
+                        "ABC-LS-T1-FS-BER-DAT-V", "ABC-LS-T1-FS-BER-DAT-R", "ABC-GS-T2-FS-BER-DAT-V", "ABC-GS-T2-FS-BER-DAT-R",
+                        "XYZ-LS-T1-FS-HH-PRJ-V", "XYZ-LS-T1-FS-HH-PRJ-W", "XYZ-GS-T2-FS-HH-PRJ-V", "XYZ-GS-T2-FS-HH-PRJ-W", "XYZ-LS-T1-FS-HH-ARC-R"
+                    },
+                    saved.Worksheet("MATRIX").Column(1).CellsUsed().Skip(2).Select(c => c.GetString()));
                 Assert.Equal("ABC-LS-T1-FS-BER-DAT-V\nABC-LS-T1-FS-BER-DAT-R", sheet.Cell(3, 15).GetString().Replace("\r", ""));
                 Assert.Equal("ABC-GS-T2-FS-BER-DAT-V\nABC-GS-T2-FS-BER-DAT-R", sheet.Cell(3, 16).GetString().Replace("\r", ""));
                 Assert.Equal("XYZ-LS-T1-FS-HH-ARC-R", sheet.Cell(5, 15).GetString());
                 Assert.Equal("ABC-LS-T1-FS-BER-DAT-V", saved.Worksheet("MATRIX").Cell(2, 2).GetString());
             }
-            Assert.True(ui.Saw("Erzeugte/aktualisierte T1 und T2-Gruppennamen: 10"));
+            Assert.True(ui.Saw("Erzeugte/aktualisierte T1 und T2-Gruppennamen: 9"));
             Assert.Equal(new[] { "V", "R", "W", "WP" }, ui.Get<TreeView>("RightsTreeView").Nodes.Cast<TreeNode>().Select(n => n.Text));
 
             var folders = ui.Get<TreeView>("AdGroupTreeView").Nodes;

@@ -192,7 +192,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                     }
 
                     // add group to OU
-                    DirectoryEntry newGroup = fsOu.Children.Add("CN=" + groupName, "group");
+                    using DirectoryEntry newGroup = fsOu.Children.Add("CN=" + groupName, "group");
                     newGroup.Properties["sAMAccountName"].Value = groupName;
                     newGroup.Properties["description"].Value = adDescripton;
                     newGroup.Properties["info"].Value = adComment;
@@ -480,6 +480,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                     var folderItems = _adGroupTreeItems.ToList();
                     int totalGroups = folderItems.Sum(item => item.Groups.Count);
                     int processedGroups = 0;
+                    bool withErrors = false;
 
                     Invoke(new MethodInvoker(() =>
                     {
@@ -492,6 +493,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                         // nur wenn Ordner existiert
                         if (!System.IO.Directory.Exists(item.FolderPath))
                         {
+                            withErrors = true;
                             continue;
                         }
 
@@ -539,6 +541,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                             if (sid == null)
                             {
                                 SetState($"Konnte SID für Gruppe {domainNameWithGroup} nicht ermitteln. Berechtigungen können nicht gesetzt werden.", StateEnum.Error);
+                                withErrors = true;
                                 // Fortschritt erhöhen
                                 processedGroups++;
                                 Invoke(new MethodInvoker(() => {
@@ -588,8 +591,9 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                     // Marshal UI access to UI thread
                     Invoke(new MethodInvoker(() =>
                     {
-                        MessageBox.Show("NTFS-Berechtigungen erfolgreich gesetzt.", "Erfolgreich", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        SetNtfsRightsPictureBox.Image = Properties.Resources.success;
+                        MessageBox.Show(withErrors ? "NTFS-Berechtigungen nicht vollständig gesetzt: Gruppen ohne SID oder fehlende Ordner." : "NTFS-Berechtigungen erfolgreich gesetzt.",
+                            withErrors ? "Abschluss mit Fehlern" : "Erfolgreich", MessageBoxButtons.OK, withErrors ? MessageBoxIcon.Warning : MessageBoxIcon.Information);
+                        SetNtfsRightsPictureBox.Image = withErrors ? Properties.Resources.Warning : Properties.Resources.success;
                     }));
                 });
             }

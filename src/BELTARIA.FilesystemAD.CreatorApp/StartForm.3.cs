@@ -85,7 +85,7 @@ public partial class StartForm : Form
 				for (var r = 3; r <= totalRows; r++)
 				{
 					Invoke(new MethodInvoker(() => toolStripProgressBar1.Maximum = totalRows - 3));
-					SetState($"Verarbeitung Zeile {r} von {totalRows - 3}", StateEnum.Info);
+					SetState($"Verarbeitung Zeile {r} von {totalRows}", StateEnum.Info);
 
 					var row = worksheet.Rows(r, r).FirstOrDefault();
 
@@ -199,6 +199,8 @@ public partial class StartForm : Form
 									}
 								}
 							}
+							ouEntry.Dispose();
+							ouEntry2?.Dispose();
 
 							Invoke(new MethodInvoker(() =>
 							{
@@ -333,10 +335,11 @@ public partial class StartForm : Form
 			}));
 			ResetAddingContropsForAdGroups();
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
 			Invoke(new MethodInvoker(() =>
 			{
+				MessageBox.Show("Fehler beim Erstellen der Gruppen-Mitgliedschaften: " + ex.Message, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				SetParentChildPictureBox.Image = Resources.Alert;
 				SetParentChildPictureBox.Visible = true;
 			}));

@@ -159,7 +159,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                 try
                 {
                     using var workbook = new ClosedXML.Excel.XLWorkbook(fileToOpen);
-                    var worksheetPattern = workbook.Worksheets.Worksheet("Gruppenmuster");
+                    var worksheetPattern = workbook.Worksheets.FirstOrDefault(ws => ws.Name == "Gruppenmuster");
                     if (worksheetPattern != null)
                     {
                         var pattern = worksheetPattern.Row(2).Cell(1).Value.ToString();

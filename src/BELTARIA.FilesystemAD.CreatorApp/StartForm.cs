@@ -429,6 +429,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
 
                     if (dr == DialogResult.Cancel)
                     {
+                        ResetStates();
                         return;
                     }
 
@@ -514,7 +515,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                             catch (Exception ex)
                             {
                                 Console.WriteLine(ex);
-                                _errorFolders.Add(path2, ex.Message);
+                                _errorFolders[path2] = ex.Message;
                             }
 
                             countRows++;

@@ -222,11 +222,13 @@ namespace BELTARIA.FilesystemAd.CreatorApp
         private int TryAddMemberToParentVGroup(PrincipalContext context, PrincipalContext context2, string childGroupName, string parentGroupName)
         {
             int retVal = 0;
-            
+            GroupPrincipal? childGroup = null;
+            GroupPrincipal? parentGroup = null;
+
             try
             {
                 // find child group - with retry logic since new groups may need time to sync
-                var childGroup = GroupPrincipal.FindByIdentity(context2, IdentityType.SamAccountName, childGroupName);
+                childGroup = GroupPrincipal.FindByIdentity(context2, IdentityType.SamAccountName, childGroupName);
                 int counter = 0;
                 do
                 {
@@ -245,7 +247,7 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                 } while (childGroup == null && counter < 10);
 
                 // find parent group - no retry needed as parent already exists
-                var parentGroup = GroupPrincipal.FindByIdentity(context, IdentityType.SamAccountName, parentGroupName);
+                parentGroup = GroupPrincipal.FindByIdentity(context, IdentityType.SamAccountName, parentGroupName);
 
                 if (parentGroup == null)
                 {
@@ -265,13 +267,16 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                 {
                     SetState($"Gruppe {childGroup.SamAccountName} ist bereits Mitglied in {parentGroupName}!", StateEnum.Info);
                 }
-
-                // cleanup
-                parentGroup.Dispose();
             }
             catch (Exception ex)
             {
                 SetState($"Exception beim Hinzufügen der Gruppe {childGroupName} zur Elterngruppe {parentGroupName} => {ex.ToString()}", StateEnum.Error);
+            }
+            finally
+            {
+                // cleanup
+                childGroup?.Dispose();
+                parentGroup?.Dispose();
             }
             return retVal;
         }
@@ -327,17 +332,21 @@ namespace BELTARIA.FilesystemAd.CreatorApp
                 tokens.Reverse();
 
                 DirectoryEntry parent = domainRoot;
-                DirectoryEntry current = domainRoot;
+                DirectoryEntry? current = null;
 
                 foreach (var token in tokens)
                 {
                     string name = token.Substring(3); // remove "OU="
                     current = EnsureOrganizationalUnit(parent, name, name);
+                    if (parent != domainRoot)
+                    {
+                        parent.Dispose();
+                    }
                     parent = current;
                 }
 
                 // return DirectoryEntry pointing to the full OU path
-                return current;
+                return current ?? new DirectoryEntry("LDAP://" + ouDnRelative);
             }
         }
 

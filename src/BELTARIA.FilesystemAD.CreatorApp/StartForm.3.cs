@@ -52,6 +52,7 @@ public partial class StartForm : Form
 			}));
 			var t1Created = 0;
 			var t2Created = 0;
+			var withErrors = false;
 
 			try
 			{
@@ -120,7 +121,8 @@ public partial class StartForm : Form
 
 							if (ouEntry is null)
 							{
-								return;
+								withErrors = true;
+								continue;
 							}
 
 							DirectoryEntry? ouEntry2 = null;
@@ -222,10 +224,10 @@ public partial class StartForm : Form
 				}
 				Invoke(new MethodInvoker(() =>
 				{
-					MessageBox.Show($"{t1Created} T1-Gruppen und {t2Created} T2-Gruppen erstellt.", "Erstellung erfolgreich", MessageBoxButtons.OK, MessageBoxIcon.Information);
+					MessageBox.Show($"{t1Created} T1-Gruppen und {t2Created} T2-Gruppen erstellt.", withErrors ? "Erstellung mit Fehlern" : "Erstellung erfolgreich", MessageBoxButtons.OK, withErrors ? MessageBoxIcon.Warning : MessageBoxIcon.Information);
 					SetParentChildButton.Enabled = true;
 					SetNtfsRightsButton.Enabled = true;
-					CreateGroupsInAdPictureBox.Image = Resources.success;
+					CreateGroupsInAdPictureBox.Image = withErrors ? Resources.Warning : Resources.success;
 					CreateGroupsInAdPictureBox.Visible = true;
 				}));
 			}

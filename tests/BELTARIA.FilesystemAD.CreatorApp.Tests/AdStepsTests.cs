@@ -48,7 +48,7 @@ public class AdStepsTests
             ui.ChooseDomains(t1InStore: false);
             ui.Click("CreateGroupsInAdButton");
             ui.WaitFor(() => ui.Get<Button>("CreateGroupsInAdButton").Enabled && ui.Saw("Zeile 3 - Fehler beim Sicherstellen der OU T1"));
-            Assert.False(ui.Saw("erstellt."));
+            Assert.True(ui.Saw("Erstellung mit Fehlern: 0 T1-Gruppen und 0 T2-Gruppen erstellt."), string.Join("\n", ui.Messages));
 
             var file = Path.Combine(ui.Folder, "log.csv");
             ui.NextFile = file;

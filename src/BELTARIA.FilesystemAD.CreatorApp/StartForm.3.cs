@@ -149,6 +149,7 @@ public partial class StartForm : Form
 										MessageBox.Show($"Zeile {r} - Fehler beim Sicherstellen der OU T2 '{ouPathT2}': {ex.Message}", "Âllgemeiner Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}));
 								}
+								withErrors |= ouEntry2 is null;
 							}
 							var folderName = row.Cell(mainColumns[FolderColumn]).GetString().Trim();
 							var groupNamesT1 = row.Cell(mainColumns[GroupNamesT1Column]).GetString().Trim().Split('\n');

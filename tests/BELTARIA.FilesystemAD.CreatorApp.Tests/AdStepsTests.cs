@@ -58,6 +58,12 @@ public class AdStepsTests
             Assert.Equal("Status;Zeitpunkt;Meldung", rows[0]);
             Assert.Matches(@"^Info;\S+ \S+;Erstellung der Gruppen gestartet\. Bitte warten\.\.\.$", rows[1]);
             Assert.Equal(ui.Get<ListView>("CurrentLogListView").Items.Count + 1, rows.Length);
+
+            // T1 there and T2 gone: the T1 groups are made and the summary still shows the errors
+            var store = Environment.GetEnvironmentVariable("AD_STANDIN_DIR");
+            File.Move(Path.Combine(store, "t2.test.json"), Path.Combine(store, "t1.test.json"));
+            ui.RunUntil("CreateGroupsInAdButton", "erstellt.");
+            Assert.True(ui.Saw("Erstellung mit Fehlern: 5 T1-Gruppen und 0 T2-Gruppen erstellt."), string.Join("\n", ui.Messages));
         });
     }
 
